@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ItemBox : MonoBehaviour
+{
+	public string itemName;
+	public bool isSelected;
+}
