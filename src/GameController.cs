@@ -477,7 +477,6 @@ public class GameController : MonoBehaviour {
 		currentItemName = hotItemName = "BLANK";
 		// Empty back stack: a return from a restored close-up goes straight to the room view.
 		sceneStock1 = sceneStock2 = sceneStock3 = sceneStock4 = "BLANK";
-		sceneName = "BLANK";
 		itemMode = false;
 		sceneLook = sceneLook2 = itemLook = itemLook2 = false;
 		gimmickTrigger = gimmickTrigger2 = nowPhoto = 0;
@@ -3002,6 +3001,7 @@ public class GameController : MonoBehaviour {
 		{
 			directionName = "2S";
 		}
+		sceneLook = sceneLook2 = false;
 
 		fadingAlpha = 1f;
 		time = fadetime = 0.5f;
