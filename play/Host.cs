@@ -131,7 +131,8 @@ public class Host
 
 	/// <summary>
 	/// The screen as text: the view, the layers with a sprite, the mask, menu, alert and end card
-	/// while they show, the buttons shown and the item bar with the selected box in brackets.
+	/// while they show, the buttons shown and, while shown, the item bar with the selected box in
+	/// brackets.
 	/// </summary>
 	public string Draw()
 	{
@@ -171,13 +172,16 @@ public class Host
 			}
 		}
 		lines.Add(shown);
-		string bar = "items";
-		for(int i = 1; i <= 7; i++)
+		if(game.itemBox1.gameObject.activeSelf)
 		{
-			ItemBox box = (ItemBox)Get("itemBox" + i);
-			bar += " " + (box.isSelected ? "[" + box.itemName + "]" : box.itemName);
+			string bar = "items";
+			for(int i = 1; i <= 7; i++)
+			{
+				ItemBox box = (ItemBox)Get("itemBox" + i);
+				bar += " " + (box.isSelected ? "[" + box.itemName + "]" : box.itemName);
+			}
+			lines.Add(bar);
 		}
-		lines.Add(bar);
 		return string.Join("\n", lines) + "\n";
 	}
 
