@@ -131,8 +131,7 @@ public class Host
 
 	/// <summary>
 	/// The screen as text: the view, the layers with a sprite, the mask, menu, alert and end card
-	/// while they show, the buttons shown and, while shown, the item bar with the selected box in
-	/// brackets.
+	/// while they show, the buttons shown and the item bar with the selected box in brackets.
 	/// </summary>
 	public string Draw()
 	{
@@ -172,16 +171,13 @@ public class Host
 			}
 		}
 		lines.Add(shown);
-		if(game.itemBox1.gameObject.activeSelf)
+		string bar = "items";
+		for(int i = 1; i <= 7; i++)
 		{
-			string bar = "items";
-			for(int i = 1; i <= 7; i++)
-			{
-				ItemBox box = (ItemBox)Get("itemBox" + i);
-				bar += " " + (box.isSelected ? "[" + box.itemName + "]" : box.itemName);
-			}
-			lines.Add(bar);
+			ItemBox box = (ItemBox)Get("itemBox" + i);
+			bar += " " + (box.isSelected ? "[" + box.itemName + "]" : box.itemName);
 		}
+		lines.Add(bar);
 		return string.Join("\n", lines) + "\n";
 	}
 

@@ -17,7 +17,6 @@ public static class Maio
 	{
 		started = true;
 		OnInitialized?.Invoke();
-		OnChangedCanShow?.Invoke("", true);
 	}
 
 	public static bool CanShow()
