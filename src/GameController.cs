@@ -3979,7 +3979,8 @@ public class GameController : MonoBehaviour {
 				popBGMSound.Stop();
 			}
 			informationMode = false;
-			disabledUI = false;
+			// After the ending the scene stays locked behind the end card.
+			disabledUI = endFlag;
 			informationWindow.gameObject.SetActive(false);
 			infoBase.gameObject.SetActive(false);
 			// Marks the next menu opening so its first tap only redraws (see Update).
