@@ -549,9 +549,9 @@ public class GameController : MonoBehaviour {
 
 	public void RequestInterstitial(){
 		string adUnitId = "YOUR_ADMOB_INTERSTITIAL_AD_UNIT_ID";
-		// Destroys the old ad only if it was shown and closed. An unshown one is replaced without
-		// Destroy.
-		if(is_close_interstitial){
+		// Destroys the old ad, shown or not, before it is replaced. Awake's first request has none
+		// yet.
+		if(interstitial != null){
 			interstitial.Destroy();
 		}
 		interstitial = new InterstitialAd(adUnitId);
