@@ -505,7 +505,6 @@ public class GameController : MonoBehaviour {
 		if(Input.GetMouseButtonUp(0))
 		{
 			touchPos = Input.mousePosition;
-			touchPos = Input.mousePosition;
 			Debug.Log("X= " + touchPos.x + " Y= " + touchPos.y);
 			// While a menu window is open, taps go only to the menu and never reach the scene.
 			if(informationMode)
@@ -3564,10 +3563,8 @@ public class GameController : MonoBehaviour {
 	/// </summary>
 	private void AdjustTouchPoint()
 	{
-		int scrW = Screen.width;
-		int scrH = Screen.height;
-		adjustWidth = refWidth / scrW; 
-		adjustHeight = refHeight / scrH;
+		adjustWidth = refWidth / Screen.width;
+		adjustHeight = refHeight / Screen.height;
 
 	}
 
