@@ -648,19 +648,19 @@ public class GameController : MonoBehaviour {
 		itemLook = itemLook2 = false;
 		// Once the plate has left the display and the soil is dug, the tools are no longer needed.
 		// All tool parts and built tools are retired to status 9 so they leave the bar.
-		if(GetItemStatus("PLATE") != 0 && digSoil)
+		if(GetItemStatus("PLATE") != ORIGIN && digSoil)
 		{
-			SetItemStatus("HANDLE", 9, true);
-			SetItemStatus("DRIVER_HEAD", 9, true);
-			SetItemStatus("SCOOP_HEAD", 9, true);
-			SetItemStatus("DRIVER", 9, true);
-			SetItemStatus("SCOOP", 9, true);
+			SetItemStatus("HANDLE", DISPOSED, true);
+			SetItemStatus("DRIVER_HEAD", DISPOSED, true);
+			SetItemStatus("SCOOP_HEAD", DISPOSED, true);
+			SetItemStatus("DRIVER", DISPOSED, true);
+			SetItemStatus("SCOOP", DISPOSED, true);
 			SaveData();
 		}
 
 		// Closing the key view after collecting it at stage 3 starts the wing animation, which
 		// moves the ending to stage 4.
-		if(GetItemStatus("THEKEY") != 0 && lastGimmick == 3)
+		if(GetItemStatus("THEKEY") != ORIGIN && lastGimmick == 3)
 		{
 			StartCoroutine(LastWing2Anime());		
 		}
@@ -682,19 +682,19 @@ public class GameController : MonoBehaviour {
 
 			// Leaving the door close-up returns birds that were set (2) or turned (3) to the bar.
 			// After the door opened they are at 9 and are left alone.
-			if(GetItemStatus("BIRD_G") == 2 || GetItemStatus("BIRD_G") == 3)
+			if(GetItemStatus("BIRD_G") == PLACED1 || GetItemStatus("BIRD_G") == PLACED2)
 			{
-				SetItemStatus("BIRD_G", 1, true);
+				SetItemStatus("BIRD_G", OWNED, true);
 				SaveData();
 			}
-			if(GetItemStatus("BIRD_M") == 2 || GetItemStatus("BIRD_M") == 3)
+			if(GetItemStatus("BIRD_M") == PLACED1 || GetItemStatus("BIRD_M") == PLACED2)
 			{
-				SetItemStatus("BIRD_M", 1, true);
+				SetItemStatus("BIRD_M", OWNED, true);
 				SaveData();
 			}
-			if(GetItemStatus("BIRD_O") == 2 || GetItemStatus("BIRD_O") == 3)
+			if(GetItemStatus("BIRD_O") == PLACED1 || GetItemStatus("BIRD_O") == PLACED2)
 			{
-				SetItemStatus("BIRD_O", 1, true);
+				SetItemStatus("BIRD_O", OWNED, true);
 				SaveData();
 			}
 		}
@@ -792,7 +792,7 @@ public class GameController : MonoBehaviour {
 				{
 					ol1Str = "1E_CAGELOCK";
 				}
-				else if(GetItemStatus("BIRD_O") == 0)
+				else if(GetItemStatus("BIRD_O") == ORIGIN)
 				{
 					ol1Str = "1E_CAGEOPEN_BIRD";
 				}
@@ -804,7 +804,7 @@ public class GameController : MonoBehaviour {
 				{
 					baseStr = "1W_OPEN";
 				}
-				if(GetItemStatus("FOOT") == 0)
+				if(GetItemStatus("FOOT") == ORIGIN)
 				{
 					ol2Str = "1W_FOOT";
 				}
@@ -844,7 +844,7 @@ public class GameController : MonoBehaviour {
 					}
 				}
 				
-				if(GetItemStatus("FOOT") == 0)
+				if(GetItemStatus("FOOT") == ORIGIN)
 				{
 					ol1Str = "1S_FOOT";
 				}
@@ -857,7 +857,7 @@ public class GameController : MonoBehaviour {
 				// overriding the door and soil layers.
 				if(lastGimmick == 1)
 				{
-					if(GetItemStatus("NEKOBOOK") == 0){
+					if(GetItemStatus("NEKOBOOK") == ORIGIN){
 						baseStr = "2N_LAST_BOOK";
 					}
 					else
@@ -877,7 +877,7 @@ public class GameController : MonoBehaviour {
 					}
 					if(digSoil)
 					{
-						if(GetItemStatus("BIRD_G") == 0)
+						if(GetItemStatus("BIRD_G") == ORIGIN)
 						{
 							ol1Str = "2N_DIG_BIRD";
 						}
@@ -890,7 +890,7 @@ public class GameController : MonoBehaviour {
 			}
 			else if(directionName =="2E")
 			{
-				if(GetItemStatus("BROKENHAMMER") == 0)
+				if(GetItemStatus("BROKENHAMMER") == ORIGIN)
 				{
 					ol1Str = "2E_HAMMER";
 				}
@@ -899,7 +899,7 @@ public class GameController : MonoBehaviour {
 			{
 				if(digSoil)
 				{
-					if(GetItemStatus("BIRD_G") == 0)
+					if(GetItemStatus("BIRD_G") == ORIGIN)
 					{
 						ol1Str = "2W_DIG_BIRD";
 					}
@@ -915,7 +915,7 @@ public class GameController : MonoBehaviour {
 		
 			if(directionName =="3N")
 			{
-				if(GetItemStatus("PLATE") == 0)
+				if(GetItemStatus("PLATE") == ORIGIN)
 				{
 					baseStr = "3N_PLATE";
 				}
@@ -925,7 +925,7 @@ public class GameController : MonoBehaviour {
 			{
 				if(sceneLook)
 				{
-					if(GetItemStatus("DRIVER_HEAD") == 0)
+					if(GetItemStatus("DRIVER_HEAD") == ORIGIN)
 					{
 						baseStr = "3W_RCLOSE_DRIVER";
 					}
@@ -967,7 +967,7 @@ public class GameController : MonoBehaviour {
 				}
 				else if(lastGimmick == 3)
 				{
-					if(GetItemStatus("THEKEY") == 0)
+					if(GetItemStatus("THEKEY") == ORIGIN)
 					{
 						baseStr = "WINGLAST29";
 					}
@@ -1001,7 +1001,7 @@ public class GameController : MonoBehaviour {
 				}
 				else
 				{
-					if(GetItemStatus("SWORD") == 0)
+					if(GetItemStatus("SWORD") == ORIGIN)
 					{
 						baseStr = "4E_OPEN_SWORD";
 					}
@@ -1094,7 +1094,7 @@ public class GameController : MonoBehaviour {
 			}
 			if(sceneName == "SOIL" && digSoil)
 			{
-				if(GetItemStatus("BIRD_G") == 0)
+				if(GetItemStatus("BIRD_G") == ORIGIN)
 				{
 					baseStr = "SOIL_DIG_BIRD";
 				}
@@ -1105,16 +1105,16 @@ public class GameController : MonoBehaviour {
 			}
 			if(sceneName == "CHAIR")
 			{
-				if(GetItemStatus("FOOT") == 0)
+				if(GetItemStatus("FOOT") == ORIGIN)
 				{
 					baseStr = "CHAIR_FOOT";
 				}
-				if(GetItemStatus("CAMERA") == 0)
+				if(GetItemStatus("CAMERA") == ORIGIN)
 				{
 					ol1Str = "CHAIR_CAMERA";
 				}
 			}
-			if(sceneName == "CABINET" && GetItemStatus("DRIVER_HEAD") == 0)
+			if(sceneName == "CABINET" && GetItemStatus("DRIVER_HEAD") == ORIGIN)
 			{
 				baseStr = "CABINET_DRIVER";
 			}
@@ -1122,7 +1122,7 @@ public class GameController : MonoBehaviour {
 			{
 				baseStr = "WING29";
 			}
-			if(sceneName == "DISPLAY" && GetItemStatus("PLATE") == 0)
+			if(sceneName == "DISPLAY" && GetItemStatus("PLATE") == ORIGIN)
 			{
 				baseStr = "DISPLAY_PLATE";
 				if(screwL)
@@ -1139,7 +1139,7 @@ public class GameController : MonoBehaviour {
 			{
 				if(lastGimmick ==1)
 				{
-					if(GetItemStatus("NEKOBOOK") == 0)
+					if(GetItemStatus("NEKOBOOK") == ORIGIN)
 					{
 						baseStr = "SPRING_LAST_BOOK";
 					}
@@ -1154,7 +1154,7 @@ public class GameController : MonoBehaviour {
 				}
 				else
 				{
-					if(GetItemStatus("SCOOP") == 0)
+					if(GetItemStatus("SCOOP") == ORIGIN)
 					{
 						ol2Str = "SPRING_SCOOP";
 					}
@@ -1183,13 +1183,13 @@ public class GameController : MonoBehaviour {
 			{
 				baseStr = "DOORHINT_J";
 			}
-			if(sceneName == "SPRINGBACK" && GetItemStatus("SCOOP") == 0)
+			if(sceneName == "SPRINGBACK" && GetItemStatus("SCOOP") == ORIGIN)
 			{
 				baseStr = "SPRINGBACK_SCOOP";
 			}
 			if(sceneName == "CAGE" && !cageLock)
 			{
-				if(GetItemStatus("BIRD_O") == 0)
+				if(GetItemStatus("BIRD_O") == ORIGIN)
 				{
 					baseStr = "CAGE_OPEN_BIRD";
 				}
@@ -1211,36 +1211,36 @@ public class GameController : MonoBehaviour {
 			}
 			if(sceneName == "DOOR")
 			{
-				if(GetItemStatus("BIRD_G") == 2)
+				if(GetItemStatus("BIRD_G") == PLACED1)
 				{
 					ol2Str = "DOOR_BIRD_G";
 				}
-				else if(GetItemStatus("BIRD_G") == 3)
+				else if(GetItemStatus("BIRD_G") == PLACED2)
 				{
 					ol2Str = "DOOR_BIRD_ON_G";
 				}
-				if(GetItemStatus("BIRD_M") == 2)
+				if(GetItemStatus("BIRD_M") == PLACED1)
 				{
 					ol3Str = "DOOR_BIRD_M";
 				}
-				else if(GetItemStatus("BIRD_M") == 3)
+				else if(GetItemStatus("BIRD_M") == PLACED2)
 				{
 					ol3Str = "DOOR_BIRD_ON_M";
 				}
-				if(GetItemStatus("BIRD_O") == 2)
+				if(GetItemStatus("BIRD_O") == PLACED1)
 				{
 					ol4Str = "DOOR_BIRD_O";
 				}
-				else if(GetItemStatus("BIRD_O") == 3)
+				else if(GetItemStatus("BIRD_O") == PLACED2)
 				{
 					ol4Str = "DOOR_BIRD_ON_O";
 				}
 			}
-			if(sceneName == "HAMMERFLOOR" && GetItemStatus("BROKENHAMMER") == 0)
+			if(sceneName == "HAMMERFLOOR" && GetItemStatus("BROKENHAMMER") == ORIGIN)
 			{
 				baseStr = "HAMMERFLOOR_HAMMER";
 			}
-			if(sceneName == "BED" && GetItemStatus("SPOON") == 0)
+			if(sceneName == "BED" && GetItemStatus("SPOON") == ORIGIN)
 			{
 				baseStr = "BED_SPOON";
 			}
@@ -1277,14 +1277,14 @@ public class GameController : MonoBehaviour {
 				{
 					// Status 9 of the plate here means it was placed in the jail lock. This is the
 					// only place PLATE is set to 9.
-					if(GetItemStatus("PLATE") == 9)
+					if(GetItemStatus("PLATE") == DISPOSED)
 					{
 						baseStr = "JAIL_PLATE";
 					}
 				}
 				else
 				{
-					if(GetItemStatus("BIRD_M") == 0)
+					if(GetItemStatus("BIRD_M") == ORIGIN)
 					{
 						baseStr = "JAIL_OPEN_BIRD";
 					}
@@ -1294,7 +1294,7 @@ public class GameController : MonoBehaviour {
 					}
 				}
 			}
-			if(sceneName == "JAILLOCK" && GetItemStatus("PLATE") == 9)
+			if(sceneName == "JAILLOCK" && GetItemStatus("PLATE") == DISPOSED)
 			{
 				baseStr = "JAILLOCK_PLATE";
 			}
@@ -1440,13 +1440,13 @@ public class GameController : MonoBehaviour {
 			{
 				// Looking at the broken hammer splits it: the hammer is used up and its head is
 				// added, shown without the pickup sound.
-				SetItemStatus("BROKENHAMMER", 9, true);
+				SetItemStatus("BROKENHAMMER", DISPOSED, true);
 				GotItemProcedure("HEAD", false);
 			}
 			else if(currentItemName == "HEAD" && CheckTouchPos(allPos) && hotItemName == "FOOT")
 			{
-				SetItemStatus("HEAD", 9, true);
-				SetItemStatus("FOOT", 9, true);
+				SetItemStatus("HEAD", DISPOSED, true);
+				SetItemStatus("FOOT", DISPOSED, true);
 				GotItemProcedure("HAMMER", true);
 				// Returns early so the generic search sound and redraw at the end do not run again
 				// after GotItemProcedure.
@@ -1454,22 +1454,22 @@ public class GameController : MonoBehaviour {
 			}			
 			else if(currentItemName == "FOOT" && CheckTouchPos(allPos) && hotItemName == "HEAD")
 			{
-				SetItemStatus("HEAD", 9, true);
-				SetItemStatus("FOOT", 9, true);
+				SetItemStatus("HEAD", DISPOSED, true);
+				SetItemStatus("FOOT", DISPOSED, true);
 				GotItemProcedure("HAMMER", true);
 				return;
 			}	
 			else if(currentItemName == "SCOOP_HEAD" && CheckTouchPos(allPos) && hotItemName == "HANDLE")
 			{
-				SetItemStatus("HANDLE", 9, true);
-				SetItemStatus("SCOOP_HEAD", 9, true);
+				SetItemStatus("HANDLE", DISPOSED, true);
+				SetItemStatus("SCOOP_HEAD", DISPOSED, true);
 				GotItemProcedure("SCOOP", true);
 				return;
 			}			
 			else if(currentItemName == "DRIVER_HEAD" && CheckTouchPos(allPos) && hotItemName == "HANDLE")
 			{
-				SetItemStatus("HANDLE", 9, true);
-				SetItemStatus("DRIVER_HEAD", 9, true);
+				SetItemStatus("HANDLE", DISPOSED, true);
+				SetItemStatus("DRIVER_HEAD", DISPOSED, true);
 				GotItemProcedure("DRIVER", true);
 				return;
 			}
@@ -1477,15 +1477,15 @@ public class GameController : MonoBehaviour {
 			{
 				if(hotItemName == "SCOOP_HEAD")
 				{
-					SetItemStatus("HANDLE", 9, true);
-					SetItemStatus("SCOOP_HEAD", 9, true);
+					SetItemStatus("HANDLE", DISPOSED, true);
+					SetItemStatus("SCOOP_HEAD", DISPOSED, true);
 					GotItemProcedure("SCOOP", true);
 					return;
 				}
 				else if(hotItemName == "DRIVER_HEAD")
 				{
-					SetItemStatus("HANDLE", 9, true);
-					SetItemStatus("DRIVER_HEAD", 9, true);
+					SetItemStatus("HANDLE", DISPOSED, true);
+					SetItemStatus("DRIVER_HEAD", DISPOSED, true);
 					GotItemProcedure("DRIVER", true);
 					return;
 				}
@@ -1494,16 +1494,16 @@ public class GameController : MonoBehaviour {
 			{
 				// Viewing a built tool takes it apart again: the tool is used up, both parts
 				// return to the bar, and the handle is shown.
-				SetItemStatus("SCOOP", 9, true);
-				SetItemStatus("HANDLE", 1, true);
-				SetItemStatus("SCOOP_HEAD", 1, true);
+				SetItemStatus("SCOOP", DISPOSED, true);
+				SetItemStatus("HANDLE", OWNED, true);
+				SetItemStatus("SCOOP_HEAD", OWNED, true);
 				GotItemProcedure("HANDLE", false);
 			}
 			else if(currentItemName == "DRIVER" && CheckTouchPos(allPos))
 			{
-				SetItemStatus("DRIVER", 9, true);
-				SetItemStatus("HANDLE", 1, true);
-				SetItemStatus("DRIVER_HEAD", 1, true);
+				SetItemStatus("DRIVER", DISPOSED, true);
+				SetItemStatus("HANDLE", OWNED, true);
+				SetItemStatus("DRIVER_HEAD", OWNED, true);
 				GotItemProcedure("HANDLE", false);
 			}
 
@@ -1534,7 +1534,7 @@ public class GameController : MonoBehaviour {
 				// ===== 1 E ==== //
 					if(CheckTouchPos(leftFloorPos))
 					{
-						if(GetItemStatus("BIRD_O") == 0)
+						if(GetItemStatus("BIRD_O") == ORIGIN)
 						{
 							sceneName = "CAGE";
 						}
@@ -1569,7 +1569,7 @@ public class GameController : MonoBehaviour {
 					{
 						// The chair close-up stays reachable until the cage is opened and both the
 						// camera and the foot are taken.
-						if(cageLock || GetItemStatus("CAMERA") == 0 || GetItemStatus("FOOT") == 0)
+						if(cageLock || GetItemStatus("CAMERA") == ORIGIN || GetItemStatus("FOOT") == ORIGIN)
 						{
 							sceneName = "CHAIR";
 						}
@@ -1619,7 +1619,7 @@ public class GameController : MonoBehaviour {
 					}
 					else if(CheckTouchPos(rightFloorPos))
 					{
-						if(cageLock || GetItemStatus("CAMERA") == 0 || GetItemStatus("FOOT") == 0)
+						if(cageLock || GetItemStatus("CAMERA") == ORIGIN || GetItemStatus("FOOT") == ORIGIN)
 						{
 							sceneName = "CHAIR";
 						}
@@ -1643,18 +1643,18 @@ public class GameController : MonoBehaviour {
 						}
 						return;
 					}
-					else if(CheckTouchPos(leftFloorPos) && GetItemStatus("BIRD_G") == 0)
+					else if(CheckTouchPos(leftFloorPos) && GetItemStatus("BIRD_G") == ORIGIN)
 					{
 						sceneName = "SOIL";
 					}
-					else if(CheckTouchPos(rightFloorPos) && GetItemStatus("NEKOBOOK") == 0)
+					else if(CheckTouchPos(rightFloorPos) && GetItemStatus("NEKOBOOK") == ORIGIN)
 					{
 						sceneName = "SPRING";
 					}
 				}
 				else if(directionName == "2E")
 				{
-					if(CheckTouchPos(leftFloorPos) && GetItemStatus("BROKENHAMMER") == 0)
+					if(CheckTouchPos(leftFloorPos) && GetItemStatus("BROKENHAMMER") == ORIGIN)
 					{
 						sceneName = "HAMMERFLOOR";
 					}
@@ -1662,11 +1662,11 @@ public class GameController : MonoBehaviour {
 				else if(directionName == "2W")
 				{
 				// ===== 2 W ==== //
-					if(CheckTouchPos(rightFloorPos) && GetItemStatus("BIRD_G") == 0)
+					if(CheckTouchPos(rightFloorPos) && GetItemStatus("BIRD_G") == ORIGIN)
 					{
 						sceneName = "SOIL";
 					}
-					else if(CheckTouchPos(ladderPos) && GetItemStatus("BIRD_M") == 0)
+					else if(CheckTouchPos(ladderPos) && GetItemStatus("BIRD_M") == ORIGIN)
 					{
 						sceneName = "JAIL";
 					}
@@ -1687,7 +1687,7 @@ public class GameController : MonoBehaviour {
 					{
 						sceneName = "DESK";
 					}
-					else if(CheckTouchPos(displayPos) && GetItemStatus("PLATE") == 0)
+					else if(CheckTouchPos(displayPos) && GetItemStatus("PLATE") == ORIGIN)
 					{
 						sceneName = "DISPLAY";
 					}
@@ -1695,7 +1695,7 @@ public class GameController : MonoBehaviour {
 				else if(directionName == "3E")
 				{
 				// ===== 3 E ==== //
-					if(CheckTouchPos(bedPos) && GetItemStatus("SPOON") == 0)
+					if(CheckTouchPos(bedPos) && GetItemStatus("SPOON") == ORIGIN)
 					{
 						sceneName = "BED";
 					}
@@ -1709,7 +1709,7 @@ public class GameController : MonoBehaviour {
 						// while the driver head is inside, otherwise close the drawer.
 						if(sceneLook)
 						{
-							if(GetItemStatus("DRIVER_HEAD") == 0)
+							if(GetItemStatus("DRIVER_HEAD") == ORIGIN)
 							{
 								sceneName = "CABINET";
 							}
@@ -1959,7 +1959,7 @@ public class GameController : MonoBehaviour {
 					}
 					else
 					{
-						if(CheckTouchPos(swordPos) && GetItemStatus("SWORD") == 0)
+						if(CheckTouchPos(swordPos) && GetItemStatus("SWORD") == ORIGIN)
 						{
 							GotItemProcedure("SWORD", true);
 							return;
@@ -2010,11 +2010,11 @@ public class GameController : MonoBehaviour {
 								{
 									nowTips = 3;
 								}
-								else if(GetItemStatus("SCOOP") == 0)
+								else if(GetItemStatus("SCOOP") == ORIGIN)
 								{
 									nowTips = 4;
 								}
-								else if(GetItemStatus("PLATE") != 9)
+								else if(GetItemStatus("PLATE") != DISPOSED)
 								{
 									nowTips = 5;
 								}
@@ -2026,7 +2026,7 @@ public class GameController : MonoBehaviour {
 								{
 									nowTips = 7;
 								}
-								else if(GetItemStatus("SPOON") == 0)
+								else if(GetItemStatus("SPOON") == ORIGIN)
 								{
 									nowTips = 8;
 								}
@@ -2191,14 +2191,14 @@ public class GameController : MonoBehaviour {
 					}
 					else if(CheckTouchPos(allPos))
 					{
-						if(GetItemStatus("BIRD_O") == 0)
+						if(GetItemStatus("BIRD_O") == ORIGIN)
 						{
 							GotItemProcedure("BIRD_O", true);
 							return;
 						}
 					}
 				}
-				else if(sceneName == "CABINET" && CheckTouchPos(allPos) && GetItemStatus("DRIVER_HEAD") == 0)
+				else if(sceneName == "CABINET" && CheckTouchPos(allPos) && GetItemStatus("DRIVER_HEAD") == ORIGIN)
 				{
 					GotItemProcedure("DRIVER_HEAD", true);
 					return;
@@ -2219,14 +2219,14 @@ public class GameController : MonoBehaviour {
 					}
 					return;
 				}
-				else if(sceneName == "HAMMERFLOOR" && CheckTouchPos(allPos) && GetItemStatus("BROKENHAMMER") == 0)
+				else if(sceneName == "HAMMERFLOOR" && CheckTouchPos(allPos) && GetItemStatus("BROKENHAMMER") == ORIGIN)
 				{
 					GotItemProcedure("BROKENHAMMER", true);
 					return;
 				}
 				else if(sceneName == "BED" && CheckTouchPos(spoonPos))
 				{
-					if(GetItemStatus("SPOON") == 0)
+					if(GetItemStatus("SPOON") == ORIGIN)
 					{
 						GotItemProcedure("SPOON", true);
 						return;
@@ -2263,7 +2263,7 @@ public class GameController : MonoBehaviour {
 						return;
 					}
 				}
-				else if(sceneName == "SPRINGBACK" && CheckTouchPos(allPos) && GetItemStatus("SCOOP") == 0)
+				else if(sceneName == "SPRINGBACK" && CheckTouchPos(allPos) && GetItemStatus("SCOOP") == ORIGIN)
 				{
 					GotItemProcedure("SCOOP", true);
 					return;
@@ -2272,7 +2272,7 @@ public class GameController : MonoBehaviour {
 				{
 					if(lastGimmick == 0)
 					{
-						if(CheckTouchPos(scoopPos) && GetItemStatus("SCOOP") == 0)
+						if(CheckTouchPos(scoopPos) && GetItemStatus("SCOOP") == ORIGIN)
 						{
 							StockScene();
 							sceneName = "SPRINGBACK";
@@ -2297,7 +2297,7 @@ public class GameController : MonoBehaviour {
 					{
 						if(CheckTouchPos(bookPos))
 						{
-							if(GetItemStatus("NEKOBOOK") == 0)
+							if(GetItemStatus("NEKOBOOK") == ORIGIN)
 							{
 								GotItemProcedure("NEKOBOOK", true);
 								return;
@@ -2315,16 +2315,16 @@ public class GameController : MonoBehaviour {
 						if(hotItemName == "BIRD_G")
 						{
 							unlock2Sound.Play();
-							SetItemStatus("BIRD_G", 2, true);
+							SetItemStatus("BIRD_G", PLACED1, true);
 							SetScene();
 							return;
 						}
-						else if(GetItemStatus("BIRD_G") == 2)
+						else if(GetItemStatus("BIRD_G") == PLACED1)
 						{
 							unlock2Sound.Play();
-							SetItemStatus("BIRD_G", 3, true);
+							SetItemStatus("BIRD_G", PLACED2, true);
 							SetScene();
-							if(GetItemStatus("BIRD_G") == 3 && GetItemStatus("BIRD_M") == 3 && GetItemStatus("BIRD_O") == 3)
+							if(GetItemStatus("BIRD_G") == PLACED2 && GetItemStatus("BIRD_M") == PLACED2 && GetItemStatus("BIRD_O") == PLACED2)
 							{
 								StartCoroutine(DoorAnime());
 							}
@@ -2336,16 +2336,16 @@ public class GameController : MonoBehaviour {
 						if(hotItemName == "BIRD_M")
 						{
 							unlock2Sound.Play();
-							SetItemStatus("BIRD_M", 2, true);
+							SetItemStatus("BIRD_M", PLACED1, true);
 							SetScene();
 							return;
 						}
-						else if(GetItemStatus("BIRD_M") == 2)
+						else if(GetItemStatus("BIRD_M") == PLACED1)
 						{
 							unlock2Sound.Play();
-							SetItemStatus("BIRD_M", 3, true);
+							SetItemStatus("BIRD_M", PLACED2, true);
 							SetScene();
-							if(GetItemStatus("BIRD_G") == 3 && GetItemStatus("BIRD_M") == 3 && GetItemStatus("BIRD_O") == 3)
+							if(GetItemStatus("BIRD_G") == PLACED2 && GetItemStatus("BIRD_M") == PLACED2 && GetItemStatus("BIRD_O") == PLACED2)
 							{
 								StartCoroutine(DoorAnime());
 							}
@@ -2357,18 +2357,18 @@ public class GameController : MonoBehaviour {
 						if(hotItemName == "BIRD_O")
 						{
 							unlock2Sound.Play();
-							SetItemStatus("BIRD_O", 2, true);
+							SetItemStatus("BIRD_O", PLACED1, true);
 							SetScene();
 							return;
 						}
-						else if(GetItemStatus("BIRD_O") == 2)
+						else if(GetItemStatus("BIRD_O") == PLACED1)
 						{
 							unlock2Sound.Play();
-							SetItemStatus("BIRD_O", 3, true);
+							SetItemStatus("BIRD_O", PLACED2, true);
 							// Unlike the other two slots there is no redraw before the check. The
 							// end of CheckAction is also skipped by the return, so the turned bird
 							// is drawn only when DoorAnime or the next redraw runs.
-							if(GetItemStatus("BIRD_G") == 3 && GetItemStatus("BIRD_M") == 3 && GetItemStatus("BIRD_O") == 3)
+							if(GetItemStatus("BIRD_G") == PLACED2 && GetItemStatus("BIRD_M") == PLACED2 && GetItemStatus("BIRD_O") == PLACED2)
 							{
 								StartCoroutine(DoorAnime());
 							}
@@ -2381,7 +2381,7 @@ public class GameController : MonoBehaviour {
 					// With the plate placed, the lock takes taps on plates 1,3,3,1,4,2,4,2
 					// (gimmickTrigger 1 to 7, then JailAnime). Most wrong taps restart at 0; plate
 					// 1 always restarts at step 1 except after step 3.
-					if(GetItemStatus("PLATE") == 9)
+					if(GetItemStatus("PLATE") == DISPOSED)
 					{
 						if(CheckTouchPos(plate1Pos))
 						{
@@ -2461,7 +2461,7 @@ public class GameController : MonoBehaviour {
 					{
 						if(CheckTouchPos(putPlatePos))
 						{
-							SetItemStatus("PLATE", 9, true);
+							SetItemStatus("PLATE", DISPOSED, true);
 							clickSound.Play();
 							SaveData();
 							SetScene();
@@ -2508,7 +2508,7 @@ public class GameController : MonoBehaviour {
 							sceneName = "JAILLOCK";
 						}
 					}
-					else if(CheckTouchPos(birdMPos) && GetItemStatus("BIRD_M") == 0)
+					else if(CheckTouchPos(birdMPos) && GetItemStatus("BIRD_M") == ORIGIN)
 					{
 						GotItemProcedure("BIRD_M", true);
 						return;
@@ -2520,7 +2520,7 @@ public class GameController : MonoBehaviour {
 					{
 						if(digSoil)
 						{
-							if(GetItemStatus("BIRD_G") == 0)
+							if(GetItemStatus("BIRD_G") == ORIGIN)
 							{
 								GotItemProcedure("BIRD_G", true);
 								return;
@@ -2539,14 +2539,14 @@ public class GameController : MonoBehaviour {
 				}
 				else if(sceneName == "CHAIR")
 				{
-					if(CheckTouchPos(footPos) && GetItemStatus("FOOT") == 0)
+					if(CheckTouchPos(footPos) && GetItemStatus("FOOT") == ORIGIN)
 					{
 						GotItemProcedure("FOOT", true);
 						return;
 					}
 					else if(CheckTouchPos(cameraPos))
 					{
-						if(GetItemStatus("CAMERA") == 0)
+						if(GetItemStatus("CAMERA") == ORIGIN)
 						{
 							GotItemProcedure("CAMERA", true);
 							return;
@@ -2620,7 +2620,7 @@ public class GameController : MonoBehaviour {
 		}
 		disabledUI = false;
 		// The book is used only after both flashes; it decides which ending art is shown.
-		SetItemStatus("NEKOBOOK", 9, true);
+		SetItemStatus("NEKOBOOK", DISPOSED, true);
 		SetScene();
 		SaveData();
 	}
@@ -2660,7 +2660,7 @@ public class GameController : MonoBehaviour {
 		// Stage advance and sword disposal happen after the fade so the scene redraw does not cut
 		// the animation.
 		lastGimmick = 2;
-		SetItemStatus("SWORD", 9, true);
+		SetItemStatus("SWORD", DISPOSED, true);
 		disabledUI = false;
 		SetScene();
 		SaveData();
@@ -2842,7 +2842,7 @@ public class GameController : MonoBehaviour {
 		disabledUI = false;
 		// Stage 1 and spoon disposal are written only after the animation.
 		lastGimmick = 1;
-		SetItemStatus("SPOON", 9, true);
+		SetItemStatus("SPOON", DISPOSED, true);
 		SetScene();
 		SaveData();
 	}
@@ -2873,7 +2873,7 @@ public class GameController : MonoBehaviour {
 		lastDoorLock = false;
 		// The key is used up when the door unlocks. The ending starts only on the next tap on the
 		// door.
-		SetItemStatus("THEKEY", 9, true);
+		SetItemStatus("THEKEY", DISPOSED, true);
 		SaveData();
 		SetScene();
 	}
@@ -2890,7 +2890,7 @@ public class GameController : MonoBehaviour {
 		metallicSound.Play();
 		swordLock = false;
 		// The hammer is used up by the tombs.
-		SetItemStatus("HAMMER", 9, true);
+		SetItemStatus("HAMMER", DISPOSED, true);
 		SaveData();
 		SetScene();
 	}
@@ -2946,9 +2946,9 @@ public class GameController : MonoBehaviour {
 		threeKeyDoorLock = false;
 		// Birds are retired to 9 together, so leaving the close-up no longer returns them to the
 		// bar.
-		SetItemStatus("BIRD_O", 9, true);
-		SetItemStatus("BIRD_G", 9, true);
-		SetItemStatus("BIRD_M", 9, true);
+		SetItemStatus("BIRD_O", DISPOSED, true);
+		SetItemStatus("BIRD_G", DISPOSED, true);
+		SetItemStatus("BIRD_M", DISPOSED, true);
 		SaveData();
 		SetScene();
 	}
@@ -3077,7 +3077,7 @@ public class GameController : MonoBehaviour {
 	{
 		disabledUI = true;
 		endFlag = true;
-		if(GetItemStatus("NEKOBOOK") == 9)
+		if(GetItemStatus("NEKOBOOK") == DISPOSED)
 		{
 			endSceneSprite.sprite = Resources.Load<Sprite>("ETC/ENDSCENE_NEKO1");
 		}
@@ -3154,11 +3154,11 @@ public class GameController : MonoBehaviour {
 		int lp = 0;
 		// State is reset so a replay starts again at the awake dragon with the key door locked.
 		// clearedFlag keeps the hint panel closed afterwards.
-		if(GetItemStatus("NEKOBOOK") == 9)
+		if(GetItemStatus("NEKOBOOK") == DISPOSED)
 		{
-			SetItemStatus("THEKEY", 0, true);
-			SetItemStatus("SWORD", 1, true);
-			SetItemStatus("NEKOBOOK", 0, true);
+			SetItemStatus("THEKEY", ORIGIN, true);
+			SetItemStatus("SWORD", OWNED, true);
+			SetItemStatus("NEKOBOOK", ORIGIN, true);
 			lastGimmick = 1;
 			lastDoorLock = true;
 			clearedFlag = true;
@@ -3184,9 +3184,9 @@ public class GameController : MonoBehaviour {
 		}
 		else
 		{
-			SetItemStatus("THEKEY", 0, true);
-			SetItemStatus("SWORD", 1, true);
-			SetItemStatus("NEKOBOOK", 0, true);
+			SetItemStatus("THEKEY", ORIGIN, true);
+			SetItemStatus("SWORD", OWNED, true);
+			SetItemStatus("NEKOBOOK", ORIGIN, true);
 			lastGimmick = 1;
 			lastDoorLock = true;
 			clearedFlag = true;
@@ -3440,7 +3440,7 @@ public class GameController : MonoBehaviour {
 		hotItemName = "BLANK";
 		itemMode = true;
 		// Status 1 triggers a redraw and a save through SetItemStatus.
-		SetItemStatus(str, 1, true);
+		SetItemStatus(str, OWNED, true);
 	}
 
 	/// <summary>
@@ -3509,7 +3509,7 @@ public class GameController : MonoBehaviour {
 				return item[i].itemStatus;
 			}
 		}
-		return 0;
+		return ORIGIN;
 	}
 
 	private void ChangeDirectionButton()
@@ -3796,7 +3796,7 @@ public class GameController : MonoBehaviour {
 		ClearOwnItems();
 		for(int i=0;i < item.Length; i++)
 		{
-			if(item[i].itemStatus == 1)
+			if(item[i].itemStatus == OWNED)
 			{
 				for(int j=0;j < ownItem.Length;j++)
 				{
