@@ -3929,7 +3929,7 @@ public class GameController : MonoBehaviour {
 		}
 		searchSound.Play();
 		informationMode = true;
-		informationStatus = 0;
+		informationStatus = COVER;
 		DisplayInformation();
 		informationWindow.gameObject.SetActive(true);
 		infoBase.gameObject.SetActive(true);
@@ -3956,7 +3956,7 @@ public class GameController : MonoBehaviour {
 		informationMode = true;
 		tipsNum = 0;
 		// Opens straight on the hint intro page (status 3).
-		informationStatus = 3;
+		informationStatus = TIPS;
 		DisplayInformation();
 		informationWindow.gameObject.SetActive(true);
 		infoBase.gameObject.SetActive(true);
@@ -3968,7 +3968,7 @@ public class GameController : MonoBehaviour {
 	{
 		// The X closes any menu page except the how-to pages, which close only by paging past the
 		// last one.
-		if(CheckTouchPos(windowClosePos) && informationStatus != 1)
+		if(CheckTouchPos(windowClosePos) && informationStatus != HOWTO)
 		{
 			searchSound.Play();
 			if(!endFlag)
@@ -3991,7 +3991,7 @@ public class GameController : MonoBehaviour {
 				informationButton.gameObject.SetActive(true);
 			}
 			// No interstitial after a hint window, since the hint already came with a video ad.
-			if( interstitial.IsLoaded() && informationStatus != 3) 
+			if( interstitial.IsLoaded() && informationStatus != TIPS) 
 			{
 				interstitial.Show();
 			}
@@ -4000,7 +4000,7 @@ public class GameController : MonoBehaviour {
 
 		switch(informationStatus)
 		{
-			case 0:
+			case COVER:
 			Debug.Log("INFO");
 				if(CheckTouchPos(titlePos))
 				{
@@ -4011,13 +4011,13 @@ public class GameController : MonoBehaviour {
 				{
 					searchSound.Play();
 					howtoPage = 0;
-					informationStatus = 1;
+					informationStatus = HOWTO;
 					DisplayInformation();
 				}
 				else if(CheckTouchPos(languagePos))
 				{
 					searchSound.Play();
-					informationStatus = 2;
+					informationStatus = LANGUAGE;
 					DisplayInformation();
 				}
 				else if(CheckTouchPos(morePos))
@@ -4026,7 +4026,7 @@ public class GameController : MonoBehaviour {
 		         Application.OpenURL("https://play.google.com/store/apps/dev?id=YOUR_DEVELOPER_ID");
 				}
 				break;
-			case 1:
+			case HOWTO:
 				if(CheckTouchPos(windowAllPos))
 				{
 					searchSound.Play();
@@ -4035,12 +4035,12 @@ public class GameController : MonoBehaviour {
 					if(howtoPage >=5)
 					{
 						howtoPage = 0;
-						informationStatus = 0;
+						informationStatus = COVER;
 					}
 					DisplayInformation();
 				}
 				break;
-			case 2:
+			case LANGUAGE:
 				if(CheckTouchPos(japanesePos))
 				{
 					searchSound.Play();
@@ -4048,7 +4048,7 @@ public class GameController : MonoBehaviour {
 					// redraw.
 					japanMode = true;
 					SaveData();
-					informationStatus = 0;
+					informationStatus = COVER;
 					DisplayInformation();
 				}
 				else if(CheckTouchPos(englishPos))
@@ -4056,11 +4056,11 @@ public class GameController : MonoBehaviour {
 					searchSound.Play();
 					japanMode = false;
 					SaveData();
-					informationStatus = 0;
+					informationStatus = COVER;
 					DisplayInformation();
 				}
 				break;
-			case 3:
+			case TIPS:
 				// The X case is handled here only while tipsNum is 0; the check at the top of this
 				// method already closes status 3 windows in every case.
 				if(tipsNum == 0)
@@ -4139,10 +4139,10 @@ public class GameController : MonoBehaviour {
 		disabledUI = true;
 		switch(informationStatus)
 		{
-			case 0:
+			case COVER:
 				informationSprite.sprite= Resources.Load<Sprite>("ETC/INFOLIST");
 				break;
-			case 1:
+			case HOWTO:
 				if(japanMode)
 				{
 					switch(howtoPage)
@@ -4187,10 +4187,10 @@ public class GameController : MonoBehaviour {
 
 				}
 				break;
-			case 2:
+			case LANGUAGE:
 				informationSprite.sprite= Resources.Load<Sprite>("ETC/SELECTLANGUAGE");
 				break;
-			case 3:
+			case TIPS:
 				if(tipsNum == 0)
 				{
 					informationSprite.sprite= Resources.Load<Sprite>("Tips/TIPS0");
