@@ -2038,7 +2038,7 @@ public class GameController : MonoBehaviour {
 								{
 									nowTips = 10;
 								}
-								ShowAlert(1);
+								ShowAlert(TIPS_SELECT);
 								return;
 							}
 						}
@@ -3236,13 +3236,13 @@ public class GameController : MonoBehaviour {
 
 		switch(num)
 		{
-			case 1:
+			case TIPS_SELECT:
 				// Japanese art only, since hints are offered only in Japanese mode.
 				alertImage.sprite = Resources.Load<Sprite>("ETC/TIPSSELECT_J");
 				rightButtonImage.sprite = Resources.Load<Sprite>("ETC/NO_J");
 				leftButtonImage.sprite = Resources.Load<Sprite>("ETC/YES_J");
 				break;
-			case 2:
+			case TIPS_ERROR:
 				alertImage.sprite = Resources.Load<Sprite>("ETC/TIPSSELECT_J");
 				rightButtonImage.sprite = Resources.Load<Sprite>("ETC/NO_J");
 				leftButtonImage.sprite = Resources.Load<Sprite>("ETC/YES_J");
@@ -3267,10 +3267,10 @@ public class GameController : MonoBehaviour {
 		searchSound.Play();
 		switch(alertNum)
 		{
-			case 1:
+			case TIPS_SELECT:
 				ShowTips();
 				break;
-			case 2:
+			case TIPS_ERROR:
 				break;	
 			default:
 				break;	
@@ -3282,7 +3282,7 @@ public class GameController : MonoBehaviour {
 		searchSound.Play();
 		switch(alertNum)
 		{
-			case 1:
+			case TIPS_SELECT:
 				// No closes the dialog and drops any selected or shown item, returning to the
 				// plain scene.
 				ClearAlert();
@@ -3292,7 +3292,7 @@ public class GameController : MonoBehaviour {
 				ClearSelectedItemBox();
 				SetScene();
 				break;
-			case 2:
+			case TIPS_ERROR:
 				break;
 			default:
 				break;	
