@@ -29,8 +29,7 @@ public class GameController : MonoBehaviour {
 	public const string MEDIA_ID = "YOUR_MAIO_MEDIA_ID";
 
 	/// <summary>
-	/// Replaced on every RequestInterstitial call. The previous instance is destroyed only after
-	/// its ad was closed.
+	/// Replaced on every RequestInterstitial call, which destroys the previous instance first.
 	/// </summary>
 	private InterstitialAd interstitial;
 	private AdRequest request;
