@@ -15,7 +15,9 @@ public static class Program
 		{
 			if(line.Trim() != "")
 			{
-				Console.Write("> " + line + "\n" + host.Run(line));
+				// The header goes out first, so what the stand-ins print during the command follows it.
+				Console.Write("> " + line + "\n");
+				Console.Write(host.Run(line));
 			}
 		}
 		host.Quit();
