@@ -444,7 +444,7 @@ public class GameController : MonoBehaviour {
 		// Thank-you art starts fully transparent and is faded in only by EndAnimeNext.
 		thankYouSprite.material.color = new Color(1, 1, 1, 0);
 		informationWindow.gameObject.SetActive(false);
-		infoBase.gameObject.SetActive(false);
+		infoBase.SetActive(false);
 		disabledUI = informationMode = false;
 		itemImage1 = itemBoxImage1.GetComponent<Image>();
 		itemImage2 = itemBoxImage2.GetComponent<Image>();
@@ -3931,7 +3931,7 @@ public class GameController : MonoBehaviour {
 		informationStatus = COVER;
 		DisplayInformation();
 		informationWindow.gameObject.SetActive(true);
-		infoBase.gameObject.SetActive(true);
+		infoBase.SetActive(true);
 		SwitchButtons(false);
 		// A fresh interstitial is requested each time the menu opens and is shown when the menu
 		// closes.
@@ -3958,7 +3958,7 @@ public class GameController : MonoBehaviour {
 		informationStatus = TIPS;
 		DisplayInformation();
 		informationWindow.gameObject.SetActive(true);
-		infoBase.gameObject.SetActive(true);
+		infoBase.SetActive(true);
 		SwitchButtons(false);
 		SaveData();
 	}
@@ -3978,7 +3978,7 @@ public class GameController : MonoBehaviour {
 			// After the ending the scene stays locked behind the end card.
 			disabledUI = endFlag;
 			informationWindow.gameObject.SetActive(false);
-			infoBase.gameObject.SetActive(false);
+			infoBase.SetActive(false);
 			// Marks the next menu opening so its first tap only redraws (see Update).
 			tipsNum = -1;
 			if(!endFlag)
@@ -4071,7 +4071,7 @@ public class GameController : MonoBehaviour {
 						informationMode = false;
 						disabledUI = false;
 						informationWindow.gameObject.SetActive(false);
-						infoBase.gameObject.SetActive(false);
+						infoBase.SetActive(false);
 						tipsNum = 0;
 						if(!endFlag)
 						{
@@ -4101,7 +4101,7 @@ public class GameController : MonoBehaviour {
 						informationMode = false;
 						disabledUI = false;
 						informationWindow.gameObject.SetActive(false);
-						infoBase.gameObject.SetActive(false);
+						infoBase.SetActive(false);
 						tipsNum = 0;
 						if(!endFlag)
 						{
