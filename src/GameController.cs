@@ -4312,35 +4312,35 @@ public class GameController : MonoBehaviour {
 	{
 		// Mapping by component order: the object must carry at least 28 AudioSource components in
 		// this exact order, or the wrong sounds play.
-		AudioSource[] as_ = GetComponents<AudioSource>();
-		airlockSound = as_[0];
-		bossSound = as_[1];
-		breakSound = as_[2];
-		cameraSound = as_[3];
-		clickSound = as_[4];
-		doorCloseSound = as_[5];
-		lockedSound = as_[6];
-		fallSound = as_[7];
-		gameOverSound = as_[8];
-		getSound = as_[9];
-		hiphopSound = as_[10];
-		howlSound = as_[11];
-		howl2Sound = as_[12];
-		keyChainSound = as_[13];
-		metallicSound = as_[14];
-		moveSound = as_[15];
-		popBGMSound = as_[16];
-		rockWallSound = as_[17];
-		sceneChangeSound = as_[18];
-		screwSound = as_[19];
-		searchSound = as_[20];
-		shelfOpenSound = as_[21];
-		throwSound = as_[22];
-		unlockSound = as_[23];
-		unlock2Sound = as_[24];
-		walkSound = as_[25];
-		yummySound = as_[26];
-		sandSound = as_[27];
+		AudioSource[] audioSources = GetComponents<AudioSource>();
+		airlockSound = audioSources[0];
+		bossSound = audioSources[1];
+		breakSound = audioSources[2];
+		cameraSound = audioSources[3];
+		clickSound = audioSources[4];
+		doorCloseSound = audioSources[5];
+		lockedSound = audioSources[6];
+		fallSound = audioSources[7];
+		gameOverSound = audioSources[8];
+		getSound = audioSources[9];
+		hiphopSound = audioSources[10];
+		howlSound = audioSources[11];
+		howl2Sound = audioSources[12];
+		keyChainSound = audioSources[13];
+		metallicSound = audioSources[14];
+		moveSound = audioSources[15];
+		popBGMSound = audioSources[16];
+		rockWallSound = audioSources[17];
+		sceneChangeSound = audioSources[18];
+		screwSound = audioSources[19];
+		searchSound = audioSources[20];
+		shelfOpenSound = audioSources[21];
+		throwSound = audioSources[22];
+		unlockSound = audioSources[23];
+		unlock2Sound = audioSources[24];
+		walkSound = audioSources[25];
+		yummySound = audioSources[26];
+		sandSound = audioSources[27];
 	}
 
 	/// <summary>
