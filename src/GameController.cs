@@ -3429,17 +3429,17 @@ public class GameController : MonoBehaviour {
 		}
 	}
 
-	private void GotItemProcedure(string str, bool snd)
+	private void GotItemProcedure(string itemName, bool snd)
 	{
 		// snd decides whether SetScene plays the pickup sound. False is used when an item is split
 		// rather than found.
 		gotItem = snd;
 		Debug.Log("CHk");
-		currentItemName = str;
+		currentItemName = itemName;
 		hotItemName = "BLANK";
 		itemMode = true;
 		// Status 1 triggers a redraw and a save through SetItemStatus.
-		SetItemStatus(str, OWNED, true);
+		SetItemStatus(itemName, OWNED, true);
 	}
 
 	/// <summary>
@@ -3499,11 +3499,11 @@ public class GameController : MonoBehaviour {
 		sceneStock4 = sceneStock3 = sceneStock2 = sceneStock1 = "BLANK";
 	}
 
-	private int GetItemStatus(string str)
+	private int GetItemStatus(string itemName)
 	{
 		for(int i=0;i < item.Length; i++)
 		{
-			if(item[i].itemName == str)
+			if(item[i].itemName == itemName)
 			{
 				return item[i].itemStatus;
 			}
@@ -3892,27 +3892,27 @@ public class GameController : MonoBehaviour {
 	// ********************************************
 	//	DATA SETTING
 	// ********************************************
-	private void SaveItemData(string str)
+	private void SaveItemData(string itemName)
 	{
 		for(int i=0;i <item.Length; i++)
 		{
-			if(str == item[i].itemName)
+			if(itemName == item[i].itemName)
 			{
 				// Saved under the item name as key.
-				PlayerPrefs.SetInt(str, item[i].itemStatus);
+				PlayerPrefs.SetInt(itemName, item[i].itemStatus);
 				break;
 			}
 		}
 	}
 
-	private void LoadItemData(string str)
+	private void LoadItemData(string itemName)
 	{
 		for(int i=0;i <item.Length; i++)
 		{
-			if(str == item[i].itemName)
+			if(itemName == item[i].itemName)
 			{ 
 				// A missing key loads as 0, which is "not found".
-				item[i].itemStatus = PlayerPrefs.GetInt(str);
+				item[i].itemStatus = PlayerPrefs.GetInt(itemName);
 			}
 		}
 	}
