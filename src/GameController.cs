@@ -3213,9 +3213,9 @@ public class GameController : MonoBehaviour {
 	/// Shows a flash image on layer 1 for tm seconds. The SetScene afterwards clears it by
 	/// redrawing all layers.
 	/// </summary>
-	IEnumerator MomentAnime(string SceneName, float tm)
+	IEnumerator MomentAnime(string imgName, float tm)
 	{
-		SetSceneImage(SceneName, 1);
+		SetSceneImage(imgName, 1);
 		yield return new WaitForSeconds(tm);
 		SetScene();
 	}
