@@ -3298,10 +3298,10 @@ public class GameController : MonoBehaviour {
 		}
 	}
 
-	private void SwitchButtons(bool bl)
+	private void SwitchButtons(bool show)
 	{
 
-		if(bl)
+		if(show)
 		{
 			buttonStat = true;
 			goRightButton.gameObject.SetActive(true);
