@@ -3150,7 +3150,6 @@ public class GameController : MonoBehaviour {
 	IEnumerator EndLoop()
 	{
 		yield return new WaitForSeconds(2f);
-		int lp = 0;
 		// State is reset so a replay starts again at the awake dragon with the key door locked.
 		// clearedFlag keeps the hint panel closed afterwards.
 		if(GetItemStatus("NEKOBOOK") == DISPOSED)
@@ -3165,7 +3164,7 @@ public class GameController : MonoBehaviour {
 			// Saved before the animation loop, so quitting during the end screen keeps the reset
 			// state.
 			SaveData();
-			while(lp  < 10)
+			while(true)
 			{
 				yield return new WaitForSeconds(0.08f);
 				endSceneSprite.sprite = Resources.Load<Sprite>("ETC/ENDSCENE_NEKO1");
@@ -3191,7 +3190,7 @@ public class GameController : MonoBehaviour {
 			clearedFlag = true;
 			nekoGimmick = false;
 			SaveData();
-			while(lp  < 10)
+			while(true)
 			{
 				yield return new WaitForSeconds(0.08f);
 				endSceneSprite.sprite = Resources.Load<Sprite>("ETC/ENDSCENE1");
